@@ -1,0 +1,201 @@
+using UnityEngine;
+
+/// <summary>
+/// Drives the head each frame: a held input gives repeated steps, and otherwise the head advances
+/// once per snakeRateMoveTimer along currentSnakePlayerStatus.
+/// </summary>
+public class SnakePlayerController : MonoBehaviour
+{
+    public SnakePlayerStatus snakePlayerStatus;
+    /// <summary>
+    /// The heading actually taken; a request for the opposite direction is ignored against it, so
+    /// the head cannot reverse into its own body.
+    /// </summary>
+    public SnakePlayerStatus currentSnakePlayerStatus;
+
+    private bool moveImmediate = true;
+    private float moveTimer = 0f;
+    private float fall = 0f;
+
+    private float timePlayMoveAudio = 0f;
+
+    void Start()
+    {
+        snakePlayerStatus = SnakePlayerStatus.Idle;
+    }
+
+    void Update()
+    {
+        CheckUserInput();
+    }
+
+    void CheckUserInput()
+    {
+        // EndMove drops back to Idle and re-arms moveImmediate, so the next press steps on the
+        // same frame.
+        if (snakePlayerStatus == SnakePlayerStatus.EndMove)
+        {
+            snakePlayerStatus = SnakePlayerStatus.Idle;
+            moveImmediate = true;
+            moveTimer = 0f;
+        }
+
+        //Move right
+        if (snakePlayerStatus == SnakePlayerStatus.MoveRight || (Time.time - fall >= SaveManager.snakeRateMoveTimer && currentSnakePlayerStatus == SnakePlayerStatus.MoveRight))
+        {
+            // Ignored while heading left, which blocks an instant reversal.
+            if (currentSnakePlayerStatus != SnakePlayerStatus.MoveLeft)
+            {
+                currentSnakePlayerStatus = SnakePlayerStatus.MoveRight;
+
+                MoveRight();
+
+                // Move audio plays at most once every 0.2 seconds, however fast the steps come.
+                if (Time.time - timePlayMoveAudio >= 0.2f)
+                {
+                    Singleton<AudioManager>.Instance.PlayMove();
+                    timePlayMoveAudio = Time.time;
+                }
+            }
+        }
+
+        //Move left
+        if (snakePlayerStatus == SnakePlayerStatus.MoveLeft || (Time.time - fall >= SaveManager.snakeRateMoveTimer && currentSnakePlayerStatus == SnakePlayerStatus.MoveLeft))
+        {
+            if (currentSnakePlayerStatus != SnakePlayerStatus.MoveRight)
+            {
+                currentSnakePlayerStatus = SnakePlayerStatus.MoveLeft;
+
+                MoveLeft();
+
+                if (Time.time - timePlayMoveAudio >= 0.2f)
+                {
+                    Singleton<AudioManager>.Instance.PlayMove();
+                    timePlayMoveAudio = Time.time;
+                }
+            }
+        }
+
+        //Move up
+        if (snakePlayerStatus == SnakePlayerStatus.MoveUp || (Time.time - fall >= SaveManager.snakeRateMoveTimer && currentSnakePlayerStatus == SnakePlayerStatus.MoveUp))
+        {
+            if (currentSnakePlayerStatus != SnakePlayerStatus.MoveDown)
+            {
+                currentSnakePlayerStatus = SnakePlayerStatus.MoveUp;
+
+                MoveUp();
+
+                if (Time.time - timePlayMoveAudio >= 0.2f)
+                {
+                    Singleton<AudioManager>.Instance.PlayMove();
+                    timePlayMoveAudio = Time.time;
+                }
+            }
+        }
+
+        //Move down
+        if (snakePlayerStatus == SnakePlayerStatus.MoveDown || (Time.time - fall >= SaveManager.snakeRateMoveTimer && currentSnakePlayerStatus == SnakePlayerStatus.MoveDown))
+        {
+            if (currentSnakePlayerStatus != SnakePlayerStatus.MoveUp)
+            {
+                currentSnakePlayerStatus = SnakePlayerStatus.MoveDown;
+
+                MoveDown();
+
+                if (Time.time - timePlayMoveAudio >= 0.2f)
+                {
+                    Singleton<AudioManager>.Instance.PlayMove();
+                    timePlayMoveAudio = Time.time;
+                }
+            }
+        }
+    }
+
+    void MoveRight()
+    {
+        // The first step after a press happens at once; later held steps wait until moveTimer
+        // reaches tankPlayerRateMoveTimer.
+        if (!moveImmediate)
+        {
+            if (moveTimer < SaveManager.tankPlayerRateMoveTimer)
+            {
+                moveTimer += Time.deltaTime;
+                return;
+            }
+        }
+        else
+        {
+            moveImmediate = false;
+        }
+        moveTimer = 0f;
+
+        Singleton<SnakeManager>.Instance.RePositionSnake(new Vector3(1f, 0f, 0f));
+
+        // Resets the automatic timer so held and automatic steps do not pile up in the same
+        // interval.
+        fall = Time.time;
+    }
+
+    void MoveLeft()
+    {
+        if (!moveImmediate)
+        {
+            if (moveTimer < SaveManager.tankPlayerRateMoveTimer)
+            {
+                moveTimer += Time.deltaTime;
+                return;
+            }
+        }
+        else
+        {
+            moveImmediate = false;
+        }
+        moveTimer = 0f;
+
+        Singleton<SnakeManager>.Instance.RePositionSnake(new Vector3(-1f, 0f, 0f));
+
+        fall = Time.time;
+    }
+
+    void MoveUp()
+    {
+        if (!moveImmediate)
+        {
+            if (moveTimer < SaveManager.tankPlayerRateMoveTimer)
+            {
+                moveTimer += Time.deltaTime;
+                return;
+            }
+        }
+        else
+        {
+            moveImmediate = false;
+        }
+        moveTimer = 0f;
+
+        Singleton<SnakeManager>.Instance.RePositionSnake(new Vector3(0f, 1f, 0f));
+
+        fall = Time.time;
+    }
+
+    void MoveDown()
+    {
+        if (!moveImmediate)
+        {
+            if (moveTimer < SaveManager.tankPlayerRateMoveTimer)
+            {
+                moveTimer += Time.deltaTime;
+                return;
+            }
+        }
+        else
+        {
+            moveImmediate = false;
+        }
+        moveTimer = 0f;
+
+        Singleton<SnakeManager>.Instance.RePositionSnake(new Vector3(0f, -1f, 0f));
+
+        fall = Time.time;
+    }
+}
