@@ -4,6 +4,8 @@ using UnityEngine;
 
 public static class FunctionLibrary
 {
+    public const string leaderboard_brickbreaker = "YOUR_BRICKBREAKER_LEADERBOARD_ID";
+
     public delegate void myDelegate();
 
     public static IEnumerator CallWithDelay(myDelegate del, float delay)
