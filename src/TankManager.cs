@@ -28,6 +28,10 @@ public class TankManager : Singleton<TankManager>
     /// </summary>
     public bool moveBullet;
 
+    /// <summary>
+    /// While true the bullets follow the boss fight's rules and the player only slides along the
+    /// bottom.
+    /// </summary>
     public bool isFightWithBoss;
 
     /// <summary>
@@ -98,7 +102,7 @@ public class TankManager : Singleton<TankManager>
             {
                 SpawnEnemy();
             }
-            // A shot that hits the player ends the loop at once.
+            // A shot that hits the player ends this pass at once.
             for (int i = 0; i < enemies.Count && isPlaying; i++)
             {
                 Transform enemy = enemies[i].transform;
@@ -117,8 +121,8 @@ public class TankManager : Singleton<TankManager>
     }
 
     /// <summary>
-    /// Enemies come in along the top facing down; a place with a tank in the way is tried again at a
-    /// later step.
+    /// Enemies come in along the top facing down; a place too close to a tank is given up, and
+    /// another is tried at a later step.
     /// </summary>
     private void SpawnEnemy()
     {

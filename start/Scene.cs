@@ -45,15 +45,15 @@ public static class Scene
 		holder.gameObject.SetActive(false);
 
 		GameManager game = new GameObject("GameManager").AddComponent<GameManager>();
-		game.tetrisManagerPrefab = Manager<TetrisManager>();
+		game.tetrisManagerPrefab = TetrisPrefabs.Make();
 		game.tankManagerPrefab = TankPrefabs.Make();
-		game.racingManagerPrefab = Manager<RacingManager>();
-		game.snakeManagerPrefab = Manager<SnakeManager>();
-		game.supplementManagerPrefab = Manager<SupplementShootingManager>();
-		game.shootingPlayerManagerPrefab = Manager<ShootingPlayersManager>();
+		game.racingManagerPrefab = RacingPrefabs.Make();
+		game.snakeManagerPrefab = SnakePrefabs.Make();
+		game.supplementManagerPrefab = SupplementShootingPrefabs.Make();
+		game.shootingPlayerManagerPrefab = ShootingPlayersPrefabs.Make();
 		game.brickBreakerManagerPrefab = BrickBreakerPrefabs.Make();
 		game.frogManagerPrefab = FrogPrefabs.Make();
-		game.matchThreeManagerPrefab = Manager<MatchThreeManager>();
+		game.matchThreeManagerPrefab = MatchThreePrefabs.Make();
 
 		BuildGUI();
 
@@ -77,13 +77,6 @@ public static class Scene
 		services.SignOutBtn = new GameObject("SignOut");
 
 		new GameObject("NativeShare").AddComponent<NativeShare>();
-	}
-
-	static GameObject Manager<T>() where T : Component
-	{
-		GameObject prefab = Prefab(typeof(T).Name);
-		prefab.AddComponent<T>();
-		return prefab;
 	}
 
 	static void BuildGUI()
