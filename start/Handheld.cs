@@ -160,7 +160,9 @@ public class Handheld
 		if (IntroductionMenu.Instance.logoGame.activeSelf)
 			screen.AppendLine("logo" + (IntroductionMenu.Instance.number.activeSelf ? "  number" : ""));
 		screen.AppendLine($"exit button: {gui.exitBtnLabel.text.Replace('\n', ' ')}  sound: {(gui.audioImage.color.a == 1 ? "on" : "off")}"
-			+ $"  skin: {gui.casingImage.sprite?.name}  {(ServicesManager.Instance.SignOutBtn.activeSelf ? "signed in" : "signed out")}");
+			+ $"  {(ServicesManager.Instance.SignOutBtn.activeSelf ? "signed in" : "signed out")}");
+		screen.AppendLine($"skin: {gui.casingImage.sprite.name}  {gui.listNormalButtonControl[0].sprite.name}  {gui.listNormalButtonSetting[0].sprite.name}"
+			+ $"  pressed {gui.listPressedButtonControl[0].spriteState.pressedSprite.name}  text {gui.listTextButton[0].color}  title {gui.titleGame.color}");
 		foreach (AudioSource source in UnityEngine.Object.FindObjectsOfType(typeof(AudioSource)).Cast<AudioSource>().Where(s => s.isPlaying))
 			screen.AppendLine("playing: " + source.clip.name);
 		return screen.ToString();

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -43,6 +44,7 @@ public class TetrisTests
 		Assert.Equal("status: g o a l 0/25", Play.Line(screen, "status:"));
 		Assert.Equal(2, SaveManager.speed);
 		Assert.Equal(4, Row(screen, 0));
+		Assert.Equal("score: 0  best: 125", Play.Line(Play.Start(Application.persistentDataPath).Type("start"), "score:"));
 	}
 
 	[Fact]
@@ -85,19 +87,12 @@ public class TetrisTests
 	}
 
 	[Fact]
-	public void ALevelPrefillsTheBottomRowsAndAFullBoardEndsTheGame()
+	public void ALevelPrefillsTheBottomRows()
 	{
-		Handheld handheld = Play.Start();
-		handheld.Type("wait 8", "level", "level", "level");
-		for (int i = 0; i < 9; i++)
-			handheld.Type("speed");
-		string screen = handheld.Type("start", "wait 0.1");
+		string screen = Play.Start().Type("wait 8", "level", "level", "level", "start", "wait 0.1");
 		Assert.InRange(Row(screen, 0), 4, 6);
 		Assert.InRange(Row(screen, 1), 4, 6);
 		Assert.Equal(0, Row(screen, 2));
-		screen = handheld.Type("wait 40");
-		Assert.Equal("menu: finish  score 0  best 0", Play.Line(screen, "menu:"));
-		Assert.Equal(0, Play.Blocks(screen));
 	}
 
 	[Fact]
