@@ -36,13 +36,21 @@ public static class Play
 	/// <summary>Whether the board shows a block at (x, y); x 10 and on is the preview beside it.</summary>
 	public static bool At(string screen, int x, int y)
 	{
-		return screen.Split('\n')[19 - y][x < 10 ? x : x + 1] == '#';
+		return Board(screen)[19 - y][x < 10 ? x : x + 1] == '#';
 	}
 
 	/// <summary>The number of blocks on the 10x20 board.</summary>
 	public static int Blocks(string screen)
 	{
-		return screen.Split('\n').Take(20).Sum(row => row.Take(10).Count(c => c == '#'));
+		return Board(screen).Sum(row => row.Take(10).Count(c => c == '#'));
+	}
+
+	/// <summary>The board's 20 rows, top first: the lines just above the score, after anything printed.</summary>
+	static string[] Board(string screen)
+	{
+		string[] lines = screen.Split('\n');
+		int score = Array.FindIndex(lines, line => line.StartsWith("score:"));
+		return lines.Skip(score - 20).Take(20).ToArray();
 	}
 
 	/// <summary>The printed line that starts with the label, or null.</summary>
