@@ -64,7 +64,9 @@ public static class Scene
 			introduction.listGame.Add(Prefab(name));
 		introduction.logoGame = new GameObject("logo");
 		introduction.number = new GameObject("number");
+		// The spiral is drawn on the logo, so it goes when the logo is hidden.
 		introduction.gridMino = new GameObject("gridMino").transform;
+		introduction.gridMino.parent = introduction.logoGame.transform;
 		introduction.minoPrefab = Blocks("mino", 0, 0);
 
 		AudioManager audio = new GameObject("AudioManager").AddComponent<AudioManager>();
