@@ -171,7 +171,7 @@ public class FrogManager : Singleton<FrogManager>
             SaveManager.SaveFile();
             Singleton<GUIManager>.Instance.UpdateGUI();
 
-            Singleton<ServicesManager>.Instance.PostHighScoreToLeaderBoard(currentScore, "YOUR_FROG_LEADERBOARD_ID");
+            Singleton<ServicesManager>.Instance.PostHighScoreToLeaderBoard(currentScore, "LEADERBOARD_ID_FROG");
         }
     }
 

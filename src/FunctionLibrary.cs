@@ -4,7 +4,7 @@ using UnityEngine;
 
 public static class FunctionLibrary
 {
-    public const string leaderboard_brickbreaker = "YOUR_BRICKBREAKER_LEADERBOARD_ID";
+    public const string leaderboard_brickbreaker = "LEADERBOARD_ID_BRICK_BREAKER";
 
     public delegate void myDelegate();
 

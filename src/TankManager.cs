@@ -423,7 +423,7 @@ public class TankManager : Singleton<TankManager>
             SaveManager.highScoreTank = currentScore;
             SaveManager.SaveFile();
             Singleton<GUIManager>.Instance.UpdateGUI();
-            Singleton<ServicesManager>.Instance.PostHighScoreToLeaderBoard(currentScore, "YOUR_TANK_LEADERBOARD_ID");
+            Singleton<ServicesManager>.Instance.PostHighScoreToLeaderBoard(currentScore, "LEADERBOARD_ID_TANK");
         }
     }
 
