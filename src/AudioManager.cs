@@ -22,19 +22,57 @@ public class AudioManager : Singleton<AudioManager> {
 		}
 	}
 
-	public void ClickButton () { Play (clickButton); }
-	public void GameStart () { Play (gameStart); }
-	public void GameWin () { Play (gameWin); }
-	public void GameOver () { Play (gameOver); }
-	public void PlayMove () { Play (move); }
-	public void PlayRotate () { Play (rotate); }
-	public void PlayLand () { Play (land); }
-	public void PlayLineClear () { Play (lineClear); }
-	public void PlayWarning () { Play (warning); }
-	public void PlayGridUp () { Play (gridUp); }
-	public void PlayExpolosionPLayer () { Play (expolosionPlayer); }
-	public void PlayExpolosionEnemy () { Play (expolosionEnemy); }
-	public void PlayBulletEnemy () { Play (bulletEnemy); }
+	public void ClickButton () {
+		Play (clickButton);
+	}
+
+	public void GameStart () {
+		Play (gameStart);
+	}
+
+	public void GameWin () {
+		Play (gameWin);
+	}
+
+	public void GameOver () {
+		Play (gameOver);
+	}
+
+	public void PlayMove () {
+		Play (move);
+	}
+
+	public void PlayRotate () {
+		Play (rotate);
+	}
+
+	public void PlayLand () {
+		Play (land);
+	}
+
+	public void PlayLineClear () {
+		Play (lineClear);
+	}
+
+	public void PlayWarning () {
+		Play (warning);
+	}
+
+	public void PlayGridUp () {
+		Play (gridUp);
+	}
+
+	public void PlayExpolosionPLayer () {
+		Play (expolosionPlayer);
+	}
+
+	public void PlayExpolosionEnemy () {
+		Play (expolosionEnemy);
+	}
+
+	public void PlayBulletEnemy () {
+		Play (bulletEnemy);
+	}
 
 	public void PlayHighSpeed () {
 		if (SaveManager.audioEnabled == 1) {
@@ -49,13 +87,17 @@ public class AudioManager : Singleton<AudioManager> {
 	}
 
 	/// <summary>
-	/// Flips sound between on (1) and off (0) and saves it at once.
+	/// Flips sound between on (1) and off (0) and saves it at once. Turning it off stops what is
+	/// playing, the high speed loop included.
 	/// </summary>
 	public void ChangeAudioState () {
-		if (SaveManager.audioEnabled == 1)
+		if (SaveManager.audioEnabled == 1) {
 			SaveManager.audioEnabled = 0;
-		else
+			audioSource.Stop ();
+			highSpeedSource.Stop ();
+		} else {
 			SaveManager.audioEnabled = 1;
+		}
 		SaveManager.SaveFile ();
 	}
 }

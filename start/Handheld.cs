@@ -45,6 +45,9 @@ public class Handheld
 		["yes"] = (null, null, () => GUIManager.Instance.ExitGame()),
 	};
 
+	/// <summary>The handheld's own buttons: while a menu is open, GUIManager's blank blocker covers them.</summary>
+	static readonly HashSet<string> covered = new HashSet<string> { "start", "enter", "right", "left", "up", "down", "level", "speed", "audio", "setting", "exit" };
+
 	public static readonly string Help = "buttons: " + string.Join(" ", buttons.Keys) + " back pause; "
 		+ "'BUTTON down' / 'BUTTON up' hold and release; 'wait SECONDS' lets game time run";
 
@@ -105,6 +108,10 @@ public class Handheld
 		else if (buttons.TryGetValue(words[0], out var button))
 		{
 			string part = words.Length > 1 ? words[1] : "press";
+			// A covered button can't be pressed; one held before the menu opened is still released.
+			bool blocked = covered.Contains(words[0]) && GUIManager.Instance.blankBtn.activeSelf;
+			if (blocked && part != "up")
+				return;
 			if (part != "up")
 			{
 				button.down?.Invoke();
@@ -113,7 +120,8 @@ public class Handheld
 			if (part != "down")
 			{
 				button.up?.Invoke();
-				button.click();
+				if (!blocked)
+					button.click();
 				Host.Step(Frame);
 			}
 		}

@@ -17,31 +17,29 @@ public class HandheldTests
 	}
 
 	[Fact]
-	public void TheFifthStartShowsTheFeedbackMenuInsteadOfTheLogo()
-	{
-		Play.Start();
-		string save = Application.persistentDataPath;
-		for (int i = 0; i < 3; i++)
-			Play.Start(save);
-		string screen = Play.Start(save).Type("wait 1");
-		Assert.Equal("menu: feedback", Play.Line(screen, "menu:"));
-		Assert.Equal(0, Play.Blocks(screen));
-		Assert.Equal("selected: SelectTetris", Play.Line(Play.Start(save).Type("start"), "selected:"));
-	}
-
-	[Fact]
-	public void SelectionStepsThroughTheTwelveGamesAndShowsTheirBest()
+	public void SelectionStepsThroughTheTwelveGamesAndWrapsAndShowsTheirBest()
 	{
 		string save = Path.Combine(Path.GetTempPath(), "handheld-tests", "selection");
 		Directory.CreateDirectory(save);
 		File.WriteAllText(Path.Combine(save, "playerInfo.dat"), "{\"highScoreTank\":300,\"highScoreTetrisFour\":40,\"playCounts\":1}");
 		Handheld handheld = Play.Start(save);
-		Assert.Equal("selected: SelectTetris", Play.Line(handheld.Type("right"), "selected:"));
+		foreach (string game in new[] { "Tetris", "Tank", "Racing", "Snake", "SupplementShooting", "ShootingPlayers",
+			"BrickBreaker", "Frog", "MatchThree", "TetrisTwo", "TetrisThree", "TetrisFour", "Tetris" })
+			Assert.Equal("selected: Select" + game, Play.Line(handheld.Type("right"), "selected:"));
+		Assert.Equal("score: 0  best: 0", Play.Line(handheld.Screen(), "score:"));
 		Assert.Equal("score: 0  best: 300", Play.Line(handheld.Type("right"), "score:"));
 		string screen = handheld.Type("left", "left");
 		Assert.Equal("selected: SelectTetrisFour", Play.Line(screen, "selected:"));
 		Assert.Equal("score: 0  best: 40", Play.Line(screen, "score:"));
-		Assert.Equal("selected: SelectTetris", Play.Line(handheld.Type("right"), "selected:"));
+	}
+
+	[Fact]
+	public void ABeatenBestIsSavedAndShownInSelectionAtTheNextStart()
+	{
+		Play.Start().Type("wait 8", "start", "right", "right", "right", "right", "right", "right", "start", "right", "enter down", "wait 0.7", "enter up");
+		string screen = Play.Start(Application.persistentDataPath).Type("start", "left", "left", "left", "left", "left", "left");
+		Assert.Equal("selected: SelectBrickBreaker", Play.Line(screen, "selected:"));
+		Assert.Equal("score: 0  best: 100", Play.Line(screen, "score:"));
 	}
 
 	[Fact]
@@ -103,6 +101,10 @@ public class HandheldButtonTests
 		Assert.Equal("exit button: Exit Game", Play.Line(screen, "exit button:").Substring(0, 22));
 		Assert.Equal(0, Play.Blocks(screen));
 		Assert.Equal("menu: exit", Play.Line(handheld.Type("exit"), "menu:"));
+		// The blank blocker covers the handheld's buttons while the menu is open.
+		screen = handheld.Type("start", "wait 1");
+		Assert.Equal("menu: exit", Play.Line(screen, "menu:"));
+		Assert.Null(Play.Line(screen, "status:"));
 		Assert.Null(Play.Line(handheld.Type("back"), "menu:"));
 		Assert.Equal("menu: exit", Play.Line(handheld.Type("back"), "menu:"));
 		handheld.Type("yes");
@@ -112,17 +114,16 @@ public class HandheldButtonTests
 	[Fact]
 	public void GameOverShowsTheFinishMenuAndReplayStartsTheSameGame()
 	{
+		// Racing: out of the first car's lane it passes and scores, then the cars take the lives.
 		Handheld handheld = Play.Start();
-		handheld.Type("wait 8", "left", "left");
-		for (int i = 0; i < 9; i++)
-			handheld.Type("speed");
-		string screen = handheld.Type("start", "wait 40");
-		Assert.Equal("menu: finish  score 0  best 0", Play.Line(screen, "menu:"));
+		string screen = handheld.Type("wait 8", "start", "right", "right", "start", "right", "wait 30");
+		Assert.Equal("menu: finish  score 200  best 200", Play.Line(screen, "menu:"));
 		Assert.Equal(0, Play.Blocks(screen));
 		screen = handheld.Type("replay", "wait 0.5");
 		Assert.Null(Play.Line(screen, "menu:"));
-		Assert.Equal("status: E n d l e s s", Play.Line(screen, "status:"));
-		Assert.Equal(PlayGameStatus.PlayTetrisFour, GameManager.Instance.playGameStatus);
+		Assert.Equal("status: g o a l 0/50", Play.Line(screen, "status:"));
+		Assert.Equal(PlayGameStatus.PlayRacing, GameManager.Instance.playGameStatus);
+		Assert.Equal("menu: finish  score 0  best 200", Play.Line(handheld.Type("wait 30"), "menu:"));
 	}
 
 	[Fact]
@@ -130,6 +131,9 @@ public class HandheldButtonTests
 	{
 		Handheld handheld = Play.Start();
 		Assert.Equal("playing: clickButton", Play.Line(handheld.Type("start"), "playing:"));
+		// Racing's high speed loop plays while the action button is held, and stops with the sound.
+		handheld.Type("right", "right", "start", "wait 0.5");
+		Assert.Equal("playing: highSpeed", Play.Line(handheld.Type("enter down"), "playing:"));
 		string screen = handheld.Type("audio", "right");
 		Assert.Contains("sound: off", screen);
 		Assert.Null(Play.Line(screen, "playing:"));
@@ -176,13 +180,17 @@ public class HandheldButtonTests
 	}
 
 	[Fact]
-	public void LeavingFeedbackOpensTheStoreAndTheMenuDoesNotComeBack()
+	public void TheFifthStartShowsTheFeedbackMenuWhoseFeedbackOpensTheStoreAndKeepsItAway()
 	{
 		Play.Start();
 		string save = Application.persistentDataPath;
-		for (int i = 0; i < 4; i++)
+		for (int i = 0; i < 3; i++)
 			Play.Start(save);
-		string screen = Play.Start(save).Type("feedback");
+		Handheld handheld = Play.Start(save);
+		string screen = handheld.Type("wait 1");
+		Assert.Equal("menu: feedback", Play.Line(screen, "menu:"));
+		Assert.Equal(0, Play.Blocks(screen));
+		screen = handheld.Type("feedback");
 		Assert.Contains("open url: https://play.google.com/store/apps/details?id=com.example.retroconsole", screen);
 		Assert.Null(Play.Line(screen, "menu:"));
 		for (int i = 0; i < 10; i++)
