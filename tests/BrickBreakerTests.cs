@@ -20,7 +20,6 @@ public class BrickBreakerTests
 
 		// Held, the action button speeds the ball: to the right wall, across to the left one and
 		// into the brick above (2, 15), 13 steps that take 4 seconds at speed 1.
-		// Screen(), not Type's output: a beaten best prints a log line above the board.
 		handheld.Type("enter down", "wait 0.7", "enter up");
 		screen = handheld.Screen();
 		Assert.Equal("score: 100  best: 100", Play.Line(screen, "score:"));

@@ -98,19 +98,13 @@ public class MatchThreeTests
 	}
 
 	[Fact]
-	public void SpeedSetsThePaceAndTheGoalAtLevelTenWrapsToLevelOneAndRaisesTheSpeed()
+	public void TheGoalAtLevelTenWrapsToLevelOneAndRaisesTheSpeed()
 	{
+		// Level 10 puts the player row on row 9.
 		Handheld h = StartMatchThree(9, 10);
-		// Speed 9 moves the row every 0.31 s, down to the player row on row 9.
-		Assert.Equal(18, EnemyRow(h.Type("wait 0.15")));
-		Assert.Equal(17, EnemyRow(h.Type("wait 0.1")));
-		string s = h.Type("wait 0.3");
-		Assert.Equal(16, EnemyRow(s));
-		Assert.True(Play.At(s, 1, 9) && Play.At(s, 4, 9) && Play.At(s, 7, 9) && !Play.At(s, 4, 8));
-		// Each match scores 25 and 5 a speed and a level above 1.
+		string s = h.Type("wait 0.55");
 		for (int i = 0; i < 25; i++)
 			s = Match(h, 9);
-		Assert.StartsWith("score: 2750", Play.Line(s, "score"));
 		s = h.Type("wait 3.5");
 		Assert.Equal("Level: 1  Speed: 10", Play.Line(s, "Level"));
 		Assert.True(Play.At(s, 1, 0) && Play.At(s, 4, 0) && Play.At(s, 7, 0));

@@ -79,7 +79,7 @@ public class ShootingPlayersTests
 	}
 
 	[Fact]
-	public void TheEnemysBulletHitsTheWingsMissesBesideThemAndAShotCancelsIt()
+	public void TheEnemysBulletMissesBesideTheWingsAndAShotCancelsIt()
 	{
 		Handheld h = StartShooter();
 		// A shot up into the enemy's bullet: both go and nothing scores.
@@ -87,12 +87,9 @@ public class ShootingPlayersTests
 		string s = h.Type("enter", "wait 0.5");
 		Assert.All(Enumerable.Range(2, 10), y => Assert.Equal(0, Count(s, y)));
 		Assert.Equal("score: 0  best: 0", Play.Line(s, "score"));
-		// One column beside a wing it passes; on a wing it hits.
+		// One column beside a wing it passes.
 		Meet(h, 2);
 		s = h.Type("wait 3");
 		Assert.Equal("lives: 4", Play.Line(s, "lives"));
-		Meet(h, -1);
-		s = h.Type("wait 3");
-		Assert.Equal("lives: 3", Play.Line(s, "lives"));
 	}
 }

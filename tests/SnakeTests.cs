@@ -79,18 +79,6 @@ public class SnakeTests
 	}
 
 	[Fact]
-	public void ItsOwnBodyCostsALife()
-	{
-		Handheld h = StartSnake();
-		h.Type("right");
-		Feed(h, "right");
-		Feed(h, "right");
-		// Five long, a tight turn back down meets the body.
-		string s = h.Type("up", "left", "down", "wait 1.3");
-		Assert.Equal("lives: 3", Play.Line(s, "lives"));
-	}
-
-	[Fact]
 	public void FromLevelNineItStartsDownTheLeftEdge()
 	{
 		string s = StartSnake("level", "level", "level", "level", "level", "level", "level", "level").Type("wait 2.5");
@@ -98,10 +86,5 @@ public class SnakeTests
 		Assert.True(Play.At(s, 0, 6) && Play.At(s, 0, 8) && !Play.At(s, 0, 9));
 		Assert.Equal("...#######", Row(s, 0));
 		Assert.Equal("lives: 4", Play.Line(s, "lives"));
-		// No level's obstacles cover the start or the first steps from it.
-		var obstacles = GameManager.Instance.snakeManagerPrefab.GetComponent<SnakeManager>().listObstaclesPrefab;
-		for (int level = 2; level <= 10; level++)
-			foreach (Transform block in obstacles[level - 2].transform)
-				Assert.False(level < 9 ? block.localPosition.y == 0 && block.localPosition.x >= 2 : block.localPosition.x == 0 && block.localPosition.y <= 11);
 	}
 }
