@@ -22,8 +22,8 @@ public class BallController : MonoBehaviour
 
         TurnAtWalls(x, y);
 
-        // Coming down onto the racket's row: straight up off the racket, back the way it came off
-        // a corner; the walls are asked again for a ball turned back beside them.
+        // Coming down onto the racket's row: up off the racket, keeping its way across, or back the
+        // way it came off a corner; the walls are asked again for a ball turned back beside them.
         if (y == 1 && !GoingUp())
         {
             if (manager.CheckCollisionRacket())

@@ -1,5 +1,5 @@
 // Stand-in for Unity's Android bridge, as far as the phone's share sheet: an intent keeps its
-// action, type and extras, and starting the chooser prints its title and text.
+// action, type and extras, and starting the chooser prints its title and the intent's values.
 using System;
 using System.Collections.Generic;
 
