@@ -287,7 +287,7 @@ public class MatchThreeManager : Singleton<MatchThreeManager> {               //
             return;
         }
         if (!isMovingMinosPlayerUp) {
-            StartCoroutine(MoveMinosPlayerUpProcess());
+            StartCoroutine("MoveMinosPlayerUpProcess");
         }
     }
 

@@ -169,6 +169,11 @@ public class RacingManager : Singleton<RacingManager>
 				break;
 			}
 			yield return new WaitForSeconds(racerEnemyMoveTimer);
+			// A lane change may have crashed the car during the wait; its cells are still in the grid.
+			if (!isPlaying)
+			{
+				break;
+			}
 			int i = 0;
 			while (i < racerEnemies.Count)
 			{

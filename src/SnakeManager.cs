@@ -147,6 +147,9 @@ public class SnakeManager : Singleton<SnakeManager>
 
         listPartSnakePlayer[0].transform.position = snakePlayer.transform.position;
 
+        // The tail has left lastPoint, so its cell is freed before the head's new cell is tested.
+        UpdateGrid(listPartSnakePlayer[listPartSnakePlayer.Count - 1].transform);
+
         //Update position of snake player
         snakePlayer.transform.position += direction;
 

@@ -46,8 +46,6 @@ public class SnakePlayerController : MonoBehaviour
             // Ignored while heading left, which blocks an instant reversal.
             if (currentSnakePlayerStatus != SnakePlayerStatus.MoveLeft)
             {
-                currentSnakePlayerStatus = SnakePlayerStatus.MoveRight;
-
                 MoveRight();
 
                 // Move audio plays at most once every 0.2 seconds, however fast the steps come.
@@ -64,8 +62,6 @@ public class SnakePlayerController : MonoBehaviour
         {
             if (currentSnakePlayerStatus != SnakePlayerStatus.MoveRight)
             {
-                currentSnakePlayerStatus = SnakePlayerStatus.MoveLeft;
-
                 MoveLeft();
 
                 if (Time.time - timePlayMoveAudio >= 0.2f)
@@ -81,8 +77,6 @@ public class SnakePlayerController : MonoBehaviour
         {
             if (currentSnakePlayerStatus != SnakePlayerStatus.MoveDown)
             {
-                currentSnakePlayerStatus = SnakePlayerStatus.MoveUp;
-
                 MoveUp();
 
                 if (Time.time - timePlayMoveAudio >= 0.2f)
@@ -98,8 +92,6 @@ public class SnakePlayerController : MonoBehaviour
         {
             if (currentSnakePlayerStatus != SnakePlayerStatus.MoveUp)
             {
-                currentSnakePlayerStatus = SnakePlayerStatus.MoveDown;
-
                 MoveDown();
 
                 if (Time.time - timePlayMoveAudio >= 0.2f)
@@ -114,8 +106,8 @@ public class SnakePlayerController : MonoBehaviour
     void MoveRight()
     {
         // The first step after a press happens at once; later held steps wait until moveTimer
-        // reaches tankPlayerRateMoveTimer.
-        if (!moveImmediate)
+        // reaches tankPlayerRateMoveTimer. An automatic step, with this way not held, never waits.
+        if (!moveImmediate && snakePlayerStatus == SnakePlayerStatus.MoveRight)
         {
             if (moveTimer < SaveManager.tankPlayerRateMoveTimer)
             {
@@ -123,12 +115,13 @@ public class SnakePlayerController : MonoBehaviour
                 return;
             }
         }
-        else
+        else if (snakePlayerStatus == SnakePlayerStatus.MoveRight)
         {
             moveImmediate = false;
         }
         moveTimer = 0f;
 
+        currentSnakePlayerStatus = SnakePlayerStatus.MoveRight;
         Singleton<SnakeManager>.Instance.RePositionSnake(new Vector3(1f, 0f, 0f));
 
         // Resets the automatic timer so held and automatic steps do not pile up in the same
@@ -138,7 +131,7 @@ public class SnakePlayerController : MonoBehaviour
 
     void MoveLeft()
     {
-        if (!moveImmediate)
+        if (!moveImmediate && snakePlayerStatus == SnakePlayerStatus.MoveLeft)
         {
             if (moveTimer < SaveManager.tankPlayerRateMoveTimer)
             {
@@ -146,12 +139,13 @@ public class SnakePlayerController : MonoBehaviour
                 return;
             }
         }
-        else
+        else if (snakePlayerStatus == SnakePlayerStatus.MoveLeft)
         {
             moveImmediate = false;
         }
         moveTimer = 0f;
 
+        currentSnakePlayerStatus = SnakePlayerStatus.MoveLeft;
         Singleton<SnakeManager>.Instance.RePositionSnake(new Vector3(-1f, 0f, 0f));
 
         fall = Time.time;
@@ -159,7 +153,7 @@ public class SnakePlayerController : MonoBehaviour
 
     void MoveUp()
     {
-        if (!moveImmediate)
+        if (!moveImmediate && snakePlayerStatus == SnakePlayerStatus.MoveUp)
         {
             if (moveTimer < SaveManager.tankPlayerRateMoveTimer)
             {
@@ -167,12 +161,13 @@ public class SnakePlayerController : MonoBehaviour
                 return;
             }
         }
-        else
+        else if (snakePlayerStatus == SnakePlayerStatus.MoveUp)
         {
             moveImmediate = false;
         }
         moveTimer = 0f;
 
+        currentSnakePlayerStatus = SnakePlayerStatus.MoveUp;
         Singleton<SnakeManager>.Instance.RePositionSnake(new Vector3(0f, 1f, 0f));
 
         fall = Time.time;
@@ -180,7 +175,7 @@ public class SnakePlayerController : MonoBehaviour
 
     void MoveDown()
     {
-        if (!moveImmediate)
+        if (!moveImmediate && snakePlayerStatus == SnakePlayerStatus.MoveDown)
         {
             if (moveTimer < SaveManager.tankPlayerRateMoveTimer)
             {
@@ -188,12 +183,13 @@ public class SnakePlayerController : MonoBehaviour
                 return;
             }
         }
-        else
+        else if (snakePlayerStatus == SnakePlayerStatus.MoveDown)
         {
             moveImmediate = false;
         }
         moveTimer = 0f;
 
+        currentSnakePlayerStatus = SnakePlayerStatus.MoveDown;
         Singleton<SnakeManager>.Instance.RePositionSnake(new Vector3(0f, -1f, 0f));
 
         fall = Time.time;

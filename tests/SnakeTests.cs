@@ -32,19 +32,24 @@ public class SnakeTests
 	public void SnakeMovesTurnsEatsAndLosesItsLives()
 	{
 		Handheld h = StartSnake();
-		// Three cells heading right on the bottom row, a step taken at once, then one about each second.
+		// Three cells heading right on the bottom row, a step taken at once, then one each second.
 		Assert.Equal("...###....", Row(h.Type("wait 0.1"), 0));
 		Assert.Equal(".....###..", Row(h.Type("wait 2.5"), 0));
-		// Up and left to the food at (2, 2): the first press after its own steps only turns or
-		// re-arms it, and each press after that steps at once.
-		string s = h.Type("right", "up", "up", "left", "left", "left", "left", "left");
+		// Up and left to the food at (2, 2), each press a step at once: up straight after its own
+		// step turns it, so left is no way back into its body.
+		string s = h.Type("up", "left", "up", "left", "left", "left", "left");
 		Assert.Equal("..####....", Row(s, 2));
 		Assert.Equal("score: 100  best: 100", Play.Line(s, "score"));
 		Assert.Equal("status: g o a l 1/22", Play.Line(s, "status"));
 		// A press the other way is ignored.
 		Assert.Equal("..####....", Row(h.Type("right"), 2));
-		s = h.Type("up");
+		// Up held steps at once; a tap left meanwhile, too short for a held step, turns it nowhere,
+		// so down is still the way back.
+		s = h.Type("up down", "left", "down", "up up");
 		Assert.True(Play.At(s, 2, 3) && Row(s, 2) == "..###.....");
+		// Circling tightly, the head takes each cell its tail has just left.
+		s = h.Type("right", "down", "left", "up");
+		Assert.True(Row(s, 2) == "..##......" && Row(s, 3) == "..##......");
 		// Held, the action button hurries it on.
 		s = h.Type("enter down", "wait 1", "enter up");
 		Assert.True(Play.At(s, 2, 8));
@@ -64,7 +69,6 @@ public class SnakeTests
 	{
 		Handheld h = StartSnake();
 		// Each press steps at once onto the food, along the bottom two rows and on up.
-		h.Type("right");
 		foreach (string d in Enumerable.Repeat("right", 4).Append("up").Concat(Enumerable.Repeat("left", 9)).Append("up").Concat(Enumerable.Repeat("right", 7)))
 			Feed(h, d);
 		string s = h.Type("wait 3.6");
