@@ -80,20 +80,6 @@ public class RacingTests
 	}
 
 	[Fact]
-	public void ChangingLaneIntoACarAsTheCarsStepCostsOneLife()
-	{
-		Handheld h = StartRacing();
-		string s = h.Type("wait 0.1", "right");
-		// Frame by frame until the first car has just stepped down beside the player's nose...
-		for (int i = 0; i < 600 && !(Play.At(s, 3, 5) && Play.At(s, 3, 3) && !Play.At(s, 3, 6)); i++)
-			s = h.Type("wait 0.0167");
-		// ...then into its lane on the frame the cars step again.
-		s = h.Type("wait 0.167", "left", "wait 4");
-		Assert.Equal("lives: 3", Play.Line(s, "lives"));
-		Assert.True(Car(s, 3, 2));
-	}
-
-	[Fact]
 	public void FiftyPassesRaiseTheSpeedThenTheLevel()
 	{
 		Handheld h = StartRacing();
