@@ -70,7 +70,7 @@ public class FrogManager : Singleton<FrogManager>
             // The row starts wholly inside the board, because Crocodile wraps only a segment that
             // steps to column 10 or -1.
             int x = Random.Range(0, gridWidth - crocodilePrefab.transform.childCount + 1);
-            GameObject crocodile = (GameObject)Instantiate(crocodilePrefab, new Vector3(x, 2 + i * 2, 0), Quaternion.identity);
+            GameObject crocodile = Instantiate(crocodilePrefab, new Vector3(x, 2 + i * 2, 0), Quaternion.identity);
             listCrocodile.Add(crocodile);
 
             crocodile.GetComponent<Crocodile>().Move(new Vector3(i % 2 == 0 ? 1 : -1, 0, 0));
@@ -80,7 +80,7 @@ public class FrogManager : Singleton<FrogManager>
     private void SpawnFrog()
     {
         frogMoveStatus = FrogMoveStatus.Idle;
-        frog = (GameObject)Instantiate(frogPrefab, new Vector3(gridWidth / 2 - 1, 0, 0), Quaternion.identity);
+        frog = Instantiate(frogPrefab, new Vector3(gridWidth / 2 - 1, 0, 0), Quaternion.identity);
     }
 
     void Update()
@@ -287,7 +287,7 @@ public class FrogManager : Singleton<FrogManager>
             pos.y = gridHeight - 2;
         }
 
-        GameObject effect = (GameObject)Instantiate(destroyFrogEffectPrefab, pos, Quaternion.identity);
+        GameObject effect = Instantiate(destroyFrogEffectPrefab, pos, Quaternion.identity);
         Destroy(effect, 1.2f);
     }
 

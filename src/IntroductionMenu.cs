@@ -52,7 +52,7 @@ public class IntroductionMenu : Singleton<IntroductionMenu> {
 		// and count stops the loop once all 200 exist.
 		while (count < sizeGrid) {
 			for (int i = down; i <= top; i++) {
-				GameObject obj = Instantiate (minoPrefab, new Vector2 (left, i), Quaternion.identity) as GameObject;
+				GameObject obj = Instantiate (minoPrefab, new Vector2 (left, i), Quaternion.identity);
 				obj.transform.parent = gridMino;
 				listMino.Add (obj);
 				count++;
@@ -62,7 +62,7 @@ public class IntroductionMenu : Singleton<IntroductionMenu> {
 			}
 			left++;
 			for (int i = left; i <= right; i++) {
-				GameObject obj = Instantiate (minoPrefab, new Vector2 (i, top), Quaternion.identity) as GameObject;
+				GameObject obj = Instantiate (minoPrefab, new Vector2 (i, top), Quaternion.identity);
 				obj.transform.parent = gridMino;
 				listMino.Add (obj);
 				count++;
@@ -70,7 +70,7 @@ public class IntroductionMenu : Singleton<IntroductionMenu> {
 			}
 			top--;
 			for (int i = top; i >= down; i--) {
-				GameObject obj = Instantiate (minoPrefab, new Vector2 (right, i), Quaternion.identity) as GameObject;
+				GameObject obj = Instantiate (minoPrefab, new Vector2 (right, i), Quaternion.identity);
 				obj.transform.parent = gridMino;
 				listMino.Add (obj);
 				count++;
@@ -78,7 +78,7 @@ public class IntroductionMenu : Singleton<IntroductionMenu> {
 			}
 			right--;
 			for (int i = right; i >= left; i--) {
-				GameObject obj = Instantiate (minoPrefab, new Vector2 (i, down), Quaternion.identity) as GameObject;
+				GameObject obj = Instantiate (minoPrefab, new Vector2 (i, down), Quaternion.identity);
 				obj.transform.parent = gridMino;
 				listMino.Add (obj);
 				count++;
@@ -110,7 +110,7 @@ public class IntroductionMenu : Singleton<IntroductionMenu> {
 		logoGame.SetActive (false);
 		indexGame = 0;
 
-		currentMenu = Instantiate (listGame [indexGame], new Vector3 (0, 0, 0), Quaternion.identity) as GameObject;
+		currentMenu = Instantiate (listGame [indexGame], new Vector3 (0, 0, 0), Quaternion.identity);
 		currentMenu.transform.parent = transform;
 		SwitchSelectGameStatus ();
 	}
@@ -127,7 +127,7 @@ public class IntroductionMenu : Singleton<IntroductionMenu> {
 		} else
 			indexGame++;
 
-		currentMenu = Instantiate (listGame [indexGame], new Vector3 (0, 0, 0), Quaternion.identity) as GameObject;
+		currentMenu = Instantiate (listGame [indexGame], new Vector3 (0, 0, 0), Quaternion.identity);
 		currentMenu.transform.parent = transform;
 		SwitchSelectGameStatus ();
 	}
@@ -142,7 +142,7 @@ public class IntroductionMenu : Singleton<IntroductionMenu> {
 		} else
 			indexGame--;
 
-		currentMenu = Instantiate (listGame [indexGame], new Vector3 (0, 0, 0), Quaternion.identity) as GameObject;
+		currentMenu = Instantiate (listGame [indexGame], new Vector3 (0, 0, 0), Quaternion.identity);
 		currentMenu.transform.parent = transform;
 		SwitchSelectGameStatus ();
 	}
@@ -152,7 +152,7 @@ public class IntroductionMenu : Singleton<IntroductionMenu> {
 			DestroyImmediate (currentMenu);
 		logoGame.SetActive (false);
 
-		currentMenu = Instantiate (listGame [indexGame], new Vector3 (0, 0, 0), Quaternion.identity) as GameObject;
+		currentMenu = Instantiate (listGame [indexGame], new Vector3 (0, 0, 0), Quaternion.identity);
 		currentMenu.transform.parent = transform;
 		SwitchSelectGameStatus ();
 	}

@@ -63,29 +63,29 @@ public class MatchThreeManager : Singleton<MatchThreeManager> {               //
         int randomIndex = UnityEngine.Random.Range(0, listMinosPrefab.Count);
         // The player row sits on y = level - 1, so it rises one row per level and the enemy row
         // has less distance to fall.
-        leftMinoPlayer = Instantiate(listMinosPrefab[randomIndex], new Vector2(1, SaveManager.level - 1), Quaternion.identity) as GameObject;
+        leftMinoPlayer = Instantiate(listMinosPrefab[randomIndex], new Vector2(1, SaveManager.level - 1), Quaternion.identity);
         leftMinoPlayerIndex = randomIndex;
 
         randomIndex = UnityEngine.Random.Range(0, listMinosPrefab.Count);
-        centerMinoPlayer = Instantiate(listMinosPrefab[randomIndex], new Vector2(4, SaveManager.level - 1), Quaternion.identity) as GameObject;
+        centerMinoPlayer = Instantiate(listMinosPrefab[randomIndex], new Vector2(4, SaveManager.level - 1), Quaternion.identity);
         centerMinoPlayerIndex = randomIndex;
 
         randomIndex = UnityEngine.Random.Range(0, listMinosPrefab.Count);
-        rightMinoPlayer = Instantiate(listMinosPrefab[randomIndex], new Vector2(7, SaveManager.level - 1), Quaternion.identity) as GameObject;
+        rightMinoPlayer = Instantiate(listMinosPrefab[randomIndex], new Vector2(7, SaveManager.level - 1), Quaternion.identity);
         rightMinoPlayerIndex = randomIndex;
     }
 
     void SpawnMinosEnemy() {
         int randomIndex = UnityEngine.Random.Range(0, listMinosPrefab.Count);
-        leftMinoEnemy = Instantiate(listMinosPrefab[randomIndex], new Vector2(1, 18), Quaternion.identity) as GameObject;
+        leftMinoEnemy = Instantiate(listMinosPrefab[randomIndex], new Vector2(1, 18), Quaternion.identity);
         leftMinoEnemyIndex = randomIndex;
 
         randomIndex = UnityEngine.Random.Range(0, listMinosPrefab.Count);
-        centerMinoEnemy = Instantiate(listMinosPrefab[randomIndex], new Vector2(4, 18), Quaternion.identity) as GameObject;
+        centerMinoEnemy = Instantiate(listMinosPrefab[randomIndex], new Vector2(4, 18), Quaternion.identity);
         centerMinoEnemyIndex = randomIndex;
 
         randomIndex = UnityEngine.Random.Range(0, listMinosPrefab.Count);
-        rightMinoEnemy = Instantiate(listMinosPrefab[randomIndex], new Vector2(7, 18), Quaternion.identity) as GameObject;
+        rightMinoEnemy = Instantiate(listMinosPrefab[randomIndex], new Vector2(7, 18), Quaternion.identity);
         rightMinoEnemyIndex = randomIndex;
     }
 
@@ -225,7 +225,7 @@ public class MatchThreeManager : Singleton<MatchThreeManager> {               //
         else {
             destroyEffectPos.y += 1;
         }
-        GameObject destroyEffect = Instantiate(destroyMinoEffectPrefab, destroyEffectPos, Quaternion.identity) as GameObject;
+        GameObject destroyEffect = Instantiate(destroyMinoEffectPrefab, destroyEffectPos, Quaternion.identity);
         Destroy(destroyEffect, 1.2f);
     }
 
@@ -363,7 +363,7 @@ public class MatchThreeManager : Singleton<MatchThreeManager> {               //
         else {
             leftMinoPlayerIndex++;
         }
-        leftMinoPlayer = Instantiate(listMinosPrefab[leftMinoPlayerIndex], new Vector2(1, SaveManager.level - 1), Quaternion.identity) as GameObject;
+        leftMinoPlayer = Instantiate(listMinosPrefab[leftMinoPlayerIndex], new Vector2(1, SaveManager.level - 1), Quaternion.identity);
     }
 
     public void ChangeCenterMinoPlayer() {
@@ -384,7 +384,7 @@ public class MatchThreeManager : Singleton<MatchThreeManager> {               //
         else {
             centerMinoPlayerIndex++;
         }
-        centerMinoPlayer = Instantiate(listMinosPrefab[centerMinoPlayerIndex], new Vector2(4, SaveManager.level - 1), Quaternion.identity) as GameObject;
+        centerMinoPlayer = Instantiate(listMinosPrefab[centerMinoPlayerIndex], new Vector2(4, SaveManager.level - 1), Quaternion.identity);
     }
 
     public void ChangeRightMinoPlayer() {
@@ -405,7 +405,7 @@ public class MatchThreeManager : Singleton<MatchThreeManager> {               //
         else {
             rightMinoPlayerIndex++;
         }
-        rightMinoPlayer = Instantiate(listMinosPrefab[rightMinoPlayerIndex], new Vector2(7, SaveManager.level - 1), Quaternion.identity) as GameObject;
+        rightMinoPlayer = Instantiate(listMinosPrefab[rightMinoPlayerIndex], new Vector2(7, SaveManager.level - 1), Quaternion.identity);
     }
 
 }

@@ -96,7 +96,7 @@ public class RacingManager : Singleton<RacingManager>
 
 	private void SpawnRacerPlayer()
 	{
-		racerPlayer = (GameObject)Object.Instantiate(racerPlayerPrefab, new Vector3(3f, 2f, 0f), Quaternion.identity);
+		racerPlayer = Object.Instantiate(racerPlayerPrefab, new Vector3(3f, 2f, 0f), Quaternion.identity);
 	}
 
 	private void SpawnSeparators()
@@ -106,13 +106,13 @@ public class RacingManager : Singleton<RacingManager>
 		// stays even.
 		for (int i = 0; i < 6; i++)
 		{
-			listSparatorsLeft.Add((GameObject)Object.Instantiate(separatorPrefab, new Vector3(0f, posY), Quaternion.identity));
+			listSparatorsLeft.Add(Object.Instantiate(separatorPrefab, new Vector3(0f, posY), Quaternion.identity));
 			posY += 4;
 		}
 		posY = 0;
 		for (int j = 0; j < 6; j++)
 		{
-			listSparatorsRight.Add((GameObject)Object.Instantiate(separatorPrefab, new Vector3(9f, posY), Quaternion.identity));
+			listSparatorsRight.Add(Object.Instantiate(separatorPrefab, new Vector3(9f, posY), Quaternion.identity));
 			posY += 4;
 		}
 		StartCoroutine(MoveSeperators());
@@ -150,7 +150,7 @@ public class RacingManager : Singleton<RacingManager>
 		{
 			// Enemy 0 stays at its spawn height and anchors the chain; the rest are placed
 			// relative to the car before them.
-			racerEnemies.Add((GameObject)Object.Instantiate(racerEnemyPrefab, new Vector3(3f, 22f), Quaternion.identity));
+			racerEnemies.Add(Object.Instantiate(racerEnemyPrefab, new Vector3(3f, 22f), Quaternion.identity));
 		}
 		for (int j = 1; j < racerEnemies.Count; j++)
 		{
@@ -367,7 +367,7 @@ public class RacingManager : Singleton<RacingManager>
 
 	private void ShowDestroyRacerEffect(Vector2 pos)
 	{
-		GameObject effect = (GameObject)Object.Instantiate(destroyRacerEffectPrefab, pos, Quaternion.identity);
+		GameObject effect = Object.Instantiate(destroyRacerEffectPrefab, pos, Quaternion.identity);
 		Object.Destroy(effect, 1.2f);
 	}
 
@@ -481,7 +481,7 @@ public class RacingManager : Singleton<RacingManager>
 
 	public void StartMoveRight()
 	{
-		if ((bool)racerPlayer)
+		if (racerPlayer)
 		{
 			racerPlayer.GetComponent<RacerController>().racerStatus = RacerStatus.MoveRight;
 		}
@@ -489,7 +489,7 @@ public class RacingManager : Singleton<RacingManager>
 
 	public void StartMoveLeft()
 	{
-		if ((bool)racerPlayer)
+		if (racerPlayer)
 		{
 			racerPlayer.GetComponent<RacerController>().racerStatus = RacerStatus.MoveLeft;
 		}
@@ -497,7 +497,7 @@ public class RacingManager : Singleton<RacingManager>
 
 	public void EndMove()
 	{
-		if ((bool)racerPlayer)
+		if (racerPlayer)
 		{
 			racerPlayer.GetComponent<RacerController>().racerStatus = RacerStatus.Idle;
 		}

@@ -131,7 +131,7 @@ public class ShootingPlayer : MonoBehaviour
 		if (!(timerBetween2Bullet < SaveManager.waitFireTimer / 2f))
 		{
 			// The bullet spawns one row above the player and moves upward.
-			GameObject bullet = (GameObject)Object.Instantiate(bulletPrefab, base.transform.position + new Vector3(0f, 1f), Quaternion.identity);
+			GameObject bullet = Object.Instantiate(bulletPrefab, base.transform.position + new Vector3(0f, 1f), Quaternion.identity);
 			Singleton<ShootingPlayersManager>.Instance.listBulletClone.Add(bullet);
 			bullet.GetComponent<BulletShootingPlayer>().Move(new Vector3(0f, 1f));
 			Singleton<AudioManager>.Instance.PlayExpolosionEnemy();

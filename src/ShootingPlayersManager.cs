@@ -60,7 +60,7 @@ public class ShootingPlayersManager : Singleton<ShootingPlayersManager>
     {
         // The enemy bullet starts above the top row (y = gridHeight) at a random column from 0 to
         // 9.
-        bulletEnemy = (GameObject) Instantiate(bulletEnemyPrefab, new Vector3(Random.Range(0, gridWidth), gridHeight, 0), Quaternion.identity);
+        bulletEnemy = Instantiate(bulletEnemyPrefab, new Vector3(Random.Range(0, gridWidth), gridHeight, 0), Quaternion.identity);
 
         StartCoroutine(MoveBulletEnemy());
     }
@@ -260,7 +260,7 @@ public class ShootingPlayersManager : Singleton<ShootingPlayersManager>
         pos.y = 2;
 
         GameObject destroyEffect =
-            (GameObject) Instantiate(destroyPlayerEffectPrefab, pos, Quaternion.identity);
+            Instantiate(destroyPlayerEffectPrefab, pos, Quaternion.identity);
 
         Destroy(destroyEffect, 1.2f);
     }
@@ -401,7 +401,7 @@ public class ShootingPlayersManager : Singleton<ShootingPlayersManager>
 
             lstPosition.RemoveAt(index);
 
-            var newMino = (GameObject) Instantiate(minoPrefab, new Vector2(pos, height), Quaternion.identity);
+            var newMino = Instantiate(minoPrefab, new Vector2(pos, height), Quaternion.identity);
 
             UpdateGrid(newMino.transform);
         }
@@ -410,7 +410,7 @@ public class ShootingPlayersManager : Singleton<ShootingPlayersManager>
     private void SpawnPlayer()
     {
         // gridWidth / 2 - 1 is integer math: 10 / 2 - 1 = 4, the spawn column.
-        player = (GameObject) Instantiate(shootingPlayerPrefab, new Vector3(gridWidth / 2 - 1, 0, 0),
+        player = Instantiate(shootingPlayerPrefab, new Vector3(gridWidth / 2 - 1, 0, 0),
             Quaternion.identity);
     }
 

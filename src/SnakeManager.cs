@@ -73,7 +73,7 @@ public class SnakeManager : Singleton<SnakeManager>
         {
             // Obstacle prefabs are indexed from level 2, so the list needs an entry for every
             // level from 2 up to the highest reachable level.
-            obstacle = (GameObject)Instantiate(listObstaclesPrefab[SaveManager.level - 2], new Vector3(0, 0, 0), Quaternion.identity);
+            obstacle = Instantiate(listObstaclesPrefab[SaveManager.level - 2], new Vector3(0, 0, 0), Quaternion.identity);
             UpdateGrid(obstacle.transform);
         }
 
@@ -84,7 +84,7 @@ public class SnakeManager : Singleton<SnakeManager>
 
     private void SpawnSnakePlayer()
     {
-        snakePlayer = (GameObject)Instantiate(snakePlayerPrefab, firstHeadSnakePlayerPos, Quaternion.identity);
+        snakePlayer = Instantiate(snakePlayerPrefab, firstHeadSnakePlayerPos, Quaternion.identity);
         UpdateGrid(snakePlayer.transform);
 
         SpawnListPartSnakePlayer();
@@ -124,7 +124,7 @@ public class SnakeManager : Singleton<SnakeManager>
 
     private void AppendToListSnake()
     {
-        GameObject partIns = Instantiate(partPrefab) as GameObject;
+        GameObject partIns = Instantiate(partPrefab);
 
         listPartSnakePlayer.Add(partIns);
     }
@@ -287,7 +287,7 @@ public class SnakeManager : Singleton<SnakeManager>
         }
         while (grid[xRandom, yRandom] != null);
 
-        food = (GameObject)Instantiate(foodPrefab, new Vector3(xRandom, yRandom, 0), Quaternion.identity);
+        food = Instantiate(foodPrefab, new Vector3(xRandom, yRandom, 0), Quaternion.identity);
         UpdateGrid(food.transform);
     }
 
@@ -362,7 +362,7 @@ public class SnakeManager : Singleton<SnakeManager>
             pos.y = 18;
         }
 
-        GameObject destroySnakeEffect = (GameObject)Instantiate(destroySnakeEffectPrefab, pos, Quaternion.identity);
+        GameObject destroySnakeEffect = Instantiate(destroySnakeEffectPrefab, pos, Quaternion.identity);
         Destroy(destroySnakeEffect, 1.2f);
     }
 

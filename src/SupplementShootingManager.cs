@@ -144,7 +144,7 @@ public class SupplementShootingManager : Singleton<SupplementShootingManager>
             effectPos.x = 7;
         }
         effectPos.y = 2;
-        GameObject effect = (GameObject)Instantiate(destroyPlayerEffectPrefab, effectPos, Quaternion.identity);
+        GameObject effect = Instantiate(destroyPlayerEffectPrefab, effectPos, Quaternion.identity);
 
         Destroy(effect, 1.2f);
     }
@@ -262,7 +262,7 @@ public class SupplementShootingManager : Singleton<SupplementShootingManager>
 
             int x = list[index];
             list.RemoveAt(index);
-            GameObject mino = (GameObject)Instantiate(minoPrefab, new Vector2(x, height), Quaternion.identity);
+            GameObject mino = Instantiate(minoPrefab, new Vector2(x, height), Quaternion.identity);
             UpdateGrid(mino.transform);
         }
     }
@@ -270,7 +270,7 @@ public class SupplementShootingManager : Singleton<SupplementShootingManager>
     void SpawnPlayer()
     {
         // 10 / 2 - 1 = 4 with integer division, the column left of centre on the bottom row.
-        player = (GameObject)Instantiate(suppletShootingPlayerPrefab, new Vector3(gridWidth / 2 - 1, 0, 0), Quaternion.identity);
+        player = Instantiate(suppletShootingPlayerPrefab, new Vector3(gridWidth / 2 - 1, 0, 0), Quaternion.identity);
     }
 
     public void FinishGame()

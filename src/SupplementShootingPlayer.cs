@@ -135,7 +135,7 @@ public class SupplementShootingPlayer : MonoBehaviour
         // cleared.
         if (Singleton<SupplementShootingManager>.Instance.GetTransformAtGridPosition(transform.position + new Vector3(0, 2, 0)) == null && !Singleton<SupplementShootingManager>.Instance.isClearingRow)
         {
-            GameObject bullet = (GameObject)Instantiate(bulletPrefab, transform.position + new Vector3(0, 1, 0), Quaternion.identity);
+            GameObject bullet = Instantiate(bulletPrefab, transform.position + new Vector3(0, 1, 0), Quaternion.identity);
             Singleton<SupplementShootingManager>.Instance.listBulletClone.Add(bullet);
             bullet.GetComponent<BulletSupplementShooting>().Move(new Vector3(0, 1, 0));
             Singleton<AudioManager>.Instance.PlayMove();

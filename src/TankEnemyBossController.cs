@@ -78,7 +78,7 @@ public class TankEnemyBossController : MonoBehaviour
         float randomTimerBetween2Bullet = Random.Range(1, 2);
         yield return new WaitForSeconds(randomTimerBetween2Bullet);
         // Each bullet starts three rows below the boss and travels down.
-        GameObject bulletTankEnemy = (GameObject)Instantiate(bulletTankEnemyPrefab, transform.position + new Vector3(0, -3, 0), Quaternion.identity);
+        GameObject bulletTankEnemy = Instantiate(bulletTankEnemyPrefab, transform.position + new Vector3(0, -3, 0), Quaternion.identity);
         bulletTankEnemy.GetComponent<BulletTankEnemyController>().Move(new Vector3(0, -1, 0));
         ControlFire();
     }

@@ -72,12 +72,12 @@ public class TankManager : Singleton<TankManager>
         fireTimer = SaveManager.waitFireTimer;
         Singleton<GUIManager>.Instance.ChangeStatePlayerHealth(true);
         Singleton<GUIManager>.Instance.UpdatePlayerHealth(playerHealth);
-        player = (GameObject)Instantiate(tankPlayerPrefab, new Vector3(4, 1, 0), Quaternion.identity);
+        player = Instantiate(tankPlayerPrefab, new Vector3(4, 1, 0), Quaternion.identity);
         UpdateGrid(player.transform);
         // A life lost in the boss fight starts the boss fight again, at full health.
         if (isFightWithBoss)
         {
-            boss = (GameObject)Instantiate(tankEnemyBossPrefab, new Vector3(4, gridHeight - 1, 0), Quaternion.identity);
+            boss = Instantiate(tankEnemyBossPrefab, new Vector3(4, gridHeight - 1, 0), Quaternion.identity);
             UpdateGrid(boss.transform);
             bossHealth = bossHealthMax;
             Singleton<GUIManager>.Instance.UpdateStatusGame("b o s s", bossHealth + "/" + bossHealthMax);
@@ -113,7 +113,7 @@ public class TankManager : Singleton<TankManager>
                 }
                 if (Random.Range(0, 4) == 0)
                 {
-                    GameObject bullet = (GameObject)Instantiate(bulletTankEnemyPrefab, FunctionLibrary.Round(enemy.GetChild(0).position), Quaternion.identity);
+                    GameObject bullet = Instantiate(bulletTankEnemyPrefab, FunctionLibrary.Round(enemy.GetChild(0).position), Quaternion.identity);
                     bullet.GetComponent<BulletTankEnemyController>().Move(GetFacing(enemy));
                 }
             }
@@ -126,7 +126,7 @@ public class TankManager : Singleton<TankManager>
     /// </summary>
     private void SpawnEnemy()
     {
-        GameObject enemy = (GameObject)Instantiate(tankEnemyPrefab, new Vector3(Random.Range(1, gridWidth - 1), gridHeight - 2, 0), Quaternion.identity);
+        GameObject enemy = Instantiate(tankEnemyPrefab, new Vector3(Random.Range(1, gridWidth - 1), gridHeight - 2, 0), Quaternion.identity);
         enemy.transform.Rotate(0, 0, 180);
         if (CheckTankPosition(enemy.transform))
         {
@@ -407,7 +407,7 @@ public class TankManager : Singleton<TankManager>
 
     private void ShowDestroyTankEffect(Vector2 pos)
     {
-        GameObject effect = (GameObject)Instantiate(destroyTankEffectPrefab, pos, Quaternion.identity);
+        GameObject effect = Instantiate(destroyTankEffectPrefab, pos, Quaternion.identity);
         Destroy(effect, 1.2f);
     }
 
@@ -532,7 +532,7 @@ public class TankManager : Singleton<TankManager>
     {
         fireTimer = 0f;
         // The bullet starts on the barrel and steps out the way the tank faces.
-        GameObject bullet = (GameObject)Instantiate(bulletTankPlayerPrefab, FunctionLibrary.Round(player.transform.GetChild(0).position), Quaternion.identity);
+        GameObject bullet = Instantiate(bulletTankPlayerPrefab, FunctionLibrary.Round(player.transform.GetChild(0).position), Quaternion.identity);
         bullet.GetComponent<BulletTankPlayerController>().Move(GetFacing(player.transform));
     }
 

@@ -109,9 +109,9 @@ public class TetrisManager : Singleton<TetrisManager>
         {
             isPlaying = true;
 
-            nextTetrisMino = (GameObject)Instantiate(listTetrisMinoPrefabs[UnityEngine.Random.Range(0, listTetrisMinoPrefabs.Count)], new Vector2(5, 20), Quaternion.identity);
+            nextTetrisMino = Instantiate(listTetrisMinoPrefabs[UnityEngine.Random.Range(0, listTetrisMinoPrefabs.Count)], new Vector2(5, 20), Quaternion.identity);
 
-            previewTetrisMino = (GameObject)Instantiate(listTetrisMinoPrefabs[UnityEngine.Random.Range(0, listTetrisMinoPrefabs.Count)], previewTetrisMinoPos, Quaternion.identity);
+            previewTetrisMino = Instantiate(listTetrisMinoPrefabs[UnityEngine.Random.Range(0, listTetrisMinoPrefabs.Count)], previewTetrisMinoPos, Quaternion.identity);
 
             listTetrisMinoClone.Add(nextTetrisMino);
 
@@ -129,7 +129,7 @@ public class TetrisManager : Singleton<TetrisManager>
 
             nextTetrisMino.GetComponent<TetrisMino>().enabled = true;
 
-            previewTetrisMino = (GameObject)Instantiate(listTetrisMinoPrefabs[UnityEngine.Random.Range(0, listTetrisMinoPrefabs.Count)], previewTetrisMinoPos, Quaternion.identity);
+            previewTetrisMino = Instantiate(listTetrisMinoPrefabs[UnityEngine.Random.Range(0, listTetrisMinoPrefabs.Count)], previewTetrisMinoPos, Quaternion.identity);
 
             listTetrisMinoClone.Add(previewTetrisMino);
 
