@@ -536,7 +536,7 @@ public class BrickBreakerManager : Singleton<BrickBreakerManager>
     {
         // Each brick is worth 100 plus 10 per speed step above 1, e.g. speed 3 gives 100 + 2 * 10
         // = 120; corner hits call this twice, so 240.
-        currentScore += scoreBreak1Brick + ((SaveManager.speed - 1) * gridWidth);
+        currentScore += scoreBreak1Brick + ((SaveManager.speed - 1) * 10);
         Singleton<GUIManager>.Instance.UpdateScore(currentScore);
 
         // Every hit that lifts the score above the saved best writes the save file and posts to
@@ -563,11 +563,11 @@ public class BrickBreakerManager : Singleton<BrickBreakerManager>
 
         // Level wraps from 10 back to 1 and bumps speed; once speed is 10 the level still wraps
         // but speed stays and no win sound or notice plays.
-        if (SaveManager.level == gridWidth)
+        if (SaveManager.level == 10)
         {
             SaveManager.level = 1;
 
-            if (SaveManager.speed < gridWidth)
+            if (SaveManager.speed < 10)
             {
                 Singleton<GUIManager>.Instance.BoyAction();
                 SaveManager.speed += 1;

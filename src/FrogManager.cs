@@ -162,7 +162,7 @@ public class FrogManager : Singleton<FrogManager>
         Singleton<AudioManager>.Instance.PlayLineClear();
 
         // 100 per crossing plus 10 for each speed and level above 1.
-        currentScore += scoreCrossing + (SaveManager.speed - 1) * gridWidth + (SaveManager.level - 1) * gridWidth;
+        currentScore += scoreCrossing + (SaveManager.speed - 1) * 10 + (SaveManager.level - 1) * 10;
         Singleton<GUIManager>.Instance.UpdateScore(currentScore);
 
         if (currentScore > SaveManager.highScoreFrog)
@@ -185,11 +185,11 @@ public class FrogManager : Singleton<FrogManager>
         Singleton<GUIManager>.Instance.BoyAction();
 
         // After level 10 the level wraps to 1 and speed rises by one, up to 10.
-        if (SaveManager.level == gridWidth)
+        if (SaveManager.level == 10)
         {
             SaveManager.level = 1;
 
-            if (SaveManager.speed < gridWidth)
+            if (SaveManager.speed < 10)
             {
                 SaveManager.speed++;
                 Singleton<GUIManager>.Instance.UpgradeSpeedNotification();

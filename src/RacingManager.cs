@@ -22,7 +22,7 @@ public class RacingManager : Singleton<RacingManager>
 	/// Indexed [x, y] for rows 0-3 only; cells hold child block transforms so collisions are
 	/// checked per block.
 	/// </summary>
-	private Transform[,] grid = new Transform[8, 4];
+	private Transform[,] grid = new Transform[gridWidth, gridHeight];
 
 	private List<GameObject> listSparatorsLeft = new List<GameObject>();
 
@@ -80,7 +80,7 @@ public class RacingManager : Singleton<RacingManager>
 		}
 		else
 		{
-			Singleton<GUIManager>.Instance.UpdateStatusGame("g o a l", crossedEnemies + "/" + 50);
+			Singleton<GUIManager>.Instance.UpdateStatusGame("g o a l", crossedEnemies + "/" + goal);
 		}
 		Singleton<GUIManager>.Instance.ChangeStatePlayerHealth(state: true);
 		Singleton<GUIManager>.Instance.UpdatePlayerHealth(racerPlayerHealth);
@@ -146,7 +146,7 @@ public class RacingManager : Singleton<RacingManager>
 
 	private void SpawnRacerEnemies()
 	{
-		for (int i = 0; i < 5; i++)
+		for (int i = 0; i < RacerEnemiesMaxCount; i++)
 		{
 			// Enemy 0 stays at its spawn height and anchors the chain; the rest are placed
 			// relative to the car before them.
@@ -210,7 +210,7 @@ public class RacingManager : Singleton<RacingManager>
 				crossedEnemies++;
 				// Every 50 cars passed triggers a level-up and resets the counter, e.g. 49 -> 50
 				// -> 0.
-				if (crossedEnemies >= 50)
+				if (crossedEnemies >= goal)
 				{
 					crossedEnemies = 0;
 					LevelUpSpeedUp();
@@ -221,7 +221,7 @@ public class RacingManager : Singleton<RacingManager>
 				}
 				else
 				{
-					Singleton<GUIManager>.Instance.UpdateStatusGame("g o a l", crossedEnemies + "/" + 50);
+					Singleton<GUIManager>.Instance.UpdateStatusGame("g o a l", crossedEnemies + "/" + goal);
 				}
 			}
 		}
@@ -289,9 +289,9 @@ public class RacingManager : Singleton<RacingManager>
 	/// </summary>
 	public void UpdateGrid(Transform racer)
 	{
-		for (int i = 0; i < 4; i++)
+		for (int i = 0; i < gridHeight; i++)
 		{
-			for (int j = 0; j < 8; j++)
+			for (int j = 0; j < gridWidth; j++)
 			{
 				if (grid[j, i] != null && grid[j, i].parent == racer)
 				{
@@ -303,7 +303,7 @@ public class RacingManager : Singleton<RacingManager>
 		{
 			Vector2 roundedPos = FunctionLibrary.Round(item.position);
 			// Blocks above or below the 4-row window are skipped to stay inside the array.
-			if (!(roundedPos.y < 0f) && !(roundedPos.y >= 4f))
+			if (!(roundedPos.y < 0f) && !(roundedPos.y >= gridHeight))
 			{
 				grid[(int)roundedPos.x, (int)roundedPos.y] = item;
 			}
@@ -388,9 +388,9 @@ public class RacingManager : Singleton<RacingManager>
 
 	private void ResetAllObj()
 	{
-		for (int i = 0; i < 4; i++)
+		for (int i = 0; i < gridHeight; i++)
 		{
-			for (int j = 0; j < 8; j++)
+			for (int j = 0; j < gridWidth; j++)
 			{
 				grid[j, i] = null;
 			}

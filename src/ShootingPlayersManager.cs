@@ -37,9 +37,8 @@ public class ShootingPlayersManager : Singleton<ShootingPlayersManager>
 
         isPlaying = true;
 
-        // Speed equal to gridWidth (10) is the top speed, and it is shown as endless mode with no
-        // goal counter.
-        if (SaveManager.speed == gridWidth)
+        // Speed 10 is the top speed, and it is shown as endless mode with no goal counter.
+        if (SaveManager.speed == 10)
         {
             Singleton<GUIManager>.Instance.UpdateStatusGame("E n d l e s s", String.Empty);
         }
@@ -515,7 +514,7 @@ public class ShootingPlayersManager : Singleton<ShootingPlayersManager>
             UpgradeSpeed();
         }
 
-        if (SaveManager.speed == gridWidth)
+        if (SaveManager.speed == 10)
         {
             Singleton<GUIManager>.Instance.UpdateStatusGame("E n d l e s s", String.Empty);
         }
@@ -555,7 +554,7 @@ public class ShootingPlayersManager : Singleton<ShootingPlayersManager>
     private void UpgradeSpeed()
     {
         // At speed 10 nothing happens, so endless mode keeps its speed.
-        if (SaveManager.speed < gridWidth)
+        if (SaveManager.speed < 10)
         {
             Singleton<GUIManager>.Instance.BoyAction();
 

@@ -221,7 +221,7 @@ public class SnakeManager : Singleton<SnakeManager>
 
         // Points per food grow by 10 for each speed and level above 1; at speed 3, level 4 a food
         // gives 100 + 20 + 30 = 150.
-        currentScore += scoreEateFood + (SaveManager.speed - 1) * gridWidth + (SaveManager.level -1) * gridWidth;
+        currentScore += scoreEateFood + (SaveManager.speed - 1) * 10 + (SaveManager.level -1) * 10;
         Singleton<GUIManager>.Instance.UpdateScore(currentScore);
 
         if (currentScore > SaveManager.highScoreSnake)
@@ -244,11 +244,11 @@ public class SnakeManager : Singleton<SnakeManager>
 
         // After level 10 the level wraps to 1 and speed rises by one, up to 10; at speed 10 the
         // level still wraps but nothing else changes.
-        if (SaveManager.level == gridWidth)
+        if (SaveManager.level == 10)
         {
             SaveManager.level = 1;
 
-            if (SaveManager.speed < gridWidth)
+            if (SaveManager.speed < 10)
             {
                 SaveManager.speed++;
 

@@ -42,9 +42,8 @@ public class SupplementShootingManager : Singleton<SupplementShootingManager>
         Singleton<GUIManager>.Instance.BoyAction();
         Singleton<AudioManager>.Instance.GameStart();
         isPLaying = true;
-        // A speed equal to gridWidth (10) is the top speed and is shown as endless mode with no
-        // line goal.
-        if (SaveManager.speed == gridWidth)
+        // Speed 10 is the top speed and is shown as endless mode with no line goal.
+        if (SaveManager.speed == 10)
         {
             Singleton<GUIManager>.Instance.UpdateStatusGame("E n d l e s s", string.Empty);
         }
@@ -452,7 +451,7 @@ public class SupplementShootingManager : Singleton<SupplementShootingManager>
                 currentLines = 0;
                 UpgradeSpeed();
             }
-            if (SaveManager.speed == gridWidth)
+            if (SaveManager.speed == 10)
             {
                 Singleton<GUIManager>.Instance.UpdateStatusGame("E n d l e s s", string.Empty);
             }
@@ -488,7 +487,7 @@ public class SupplementShootingManager : Singleton<SupplementShootingManager>
     void UpgradeSpeed()
     {
         // Speed stops at 10, the endless setting.
-        if (SaveManager.speed < gridWidth)
+        if (SaveManager.speed < 10)
         {
             Singleton<GUIManager>.Instance.BoyAction();
             SaveManager.speed++;

@@ -44,9 +44,8 @@ public class TetrisManager : Singleton<TetrisManager>
 
         Singleton<AudioManager>.Instance.GameStart();
 
-        // A speed of 10 equals gridWidth here, so this compares against the top speed and shows
-        // endless mode instead of a line goal.
-        if (SaveManager.speed == gridWidth)
+        // Speed 10 is the top speed, and it shows endless mode instead of a line goal.
+        if (SaveManager.speed == 10)
         {
             Singleton<GUIManager>.Instance.UpdateStatusGame("E n d l e s s", string.Empty);
         }
@@ -502,7 +501,7 @@ public class TetrisManager : Singleton<TetrisManager>
                 UpgradeSpeed();
             }
 
-            if (SaveManager.speed == gridWidth)
+            if (SaveManager.speed == 10)
             {
                 Singleton<GUIManager>.Instance.UpdateStatusGame("E n d l e s s", string.Empty);
             }
