@@ -41,10 +41,10 @@ public class IntroductionMenu : Singleton<IntroductionMenu> {
 		int count = 0;
 		// 200 cells fill a grid 10 wide (x 0 to 9) by 20 tall (y 0 to 19).
 		int sizeGrid = 200;
-		int top = 0 + 19;
-		int down = 0 + 0;
-		int left = 0 + 0;
-		int right = 0 + 9;
+		int top = 19;
+		int down = 0;
+		int left = 0;
+		int right = 9;
 		float offsetTimeDelay = 0.0001f;
 		List<GameObject> listMino = new List<GameObject> ();
 		// Walks inward in a spiral: up the left column, across the top, down the right, back along

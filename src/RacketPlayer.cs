@@ -137,8 +137,8 @@ public class RacketPlayer : MonoBehaviour
         // to 9.
         for (int i = 0; i < 4; i++)
         {
-            int cost = ((int)transform.GetChild(i).position.x);
-            if(cost >= 0 && cost <= 9)
+            int posX = (int)transform.GetChild(i).position.x;
+            if(posX >= 0 && posX <= 9)
             {
                 continue;
             }

@@ -32,7 +32,7 @@ public class SupplementShootingManager : Singleton<SupplementShootingManager>
     int numberOfRowsIsCleard = 0;
     int currentScore = 0;
     bool isPLaying = false;
-    int _y = 0;
+    int rowUpIndex = 0;
     int levelMultiScore = 1;
 
     List<GameObject> listMinoFullRow = new List<GameObject>();
@@ -387,7 +387,7 @@ public class SupplementShootingManager : Singleton<SupplementShootingManager>
             Singleton<AudioManager>.Instance.PlayLineClear();
             GetMinoInFullRow(y);
             // Rows up to y - 1 are pushed up by one to close the gap left by the cleared row.
-            _y = y - 1;
+            rowUpIndex = y - 1;
             numberOfRowsIsCleard = 1;
         }
 
@@ -409,8 +409,8 @@ public class SupplementShootingManager : Singleton<SupplementShootingManager>
             }
             listMinoFullRow.Clear();
 
-            MoveAllRowsUp(_y);
-            _y = 0;
+            MoveAllRowsUp(rowUpIndex);
+            rowUpIndex = 0;
             isClearingRow = false;
             UpdateScore();
         }
