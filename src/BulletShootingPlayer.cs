@@ -15,26 +15,26 @@ public class BulletShootingPlayer : MonoBehaviour
 	/// </summary>
 	private IEnumerator MoveProcess(Vector3 directionOffset)
 	{
-		base.transform.position += directionOffset;
-		if (Singleton<ShootingPlayersManager>.Instance.CheckIsValidPosition(base.transform))
+		transform.position += directionOffset;
+		if (Singleton<ShootingPlayersManager>.Instance.CheckIsValidPosition(transform))
 		{
-			if (Singleton<ShootingPlayersManager>.Instance.GetTransformAtGridPosition(base.transform.position) != null)
+			if (Singleton<ShootingPlayersManager>.Instance.GetTransformAtGridPosition(transform.position) != null)
 			{
-				Transform tr = Singleton<ShootingPlayersManager>.Instance.GetTransformAtGridPosition(base.transform.position);
+				Transform tr = Singleton<ShootingPlayersManager>.Instance.GetTransformAtGridPosition(transform.position);
 				// A bullet finding its own transform is not counted as a hit.
-				if (tr != base.transform)
+				if (tr != transform)
 				{
 					// Removed from the shared list before being destroyed so later collision
 					// checks skip it.
-					Singleton<ShootingPlayersManager>.Instance.listBulletClone.Remove(base.gameObject);
+					Singleton<ShootingPlayersManager>.Instance.listBulletClone.Remove(gameObject);
 					Singleton<ShootingPlayersManager>.Instance.UpdateScore();
-					Object.Destroy(tr.gameObject);
-					Object.Destroy(base.gameObject);
+					Destroy(tr.gameObject);
+					Destroy(gameObject);
 				}
 			}
 			else
 			{
-				Singleton<ShootingPlayersManager>.Instance.CheckCollision2Bullet(base.gameObject);
+				Singleton<ShootingPlayersManager>.Instance.CheckCollision2Bullet(gameObject);
 				// Bullets move ten times as often as the base player-bullet timer.
 				yield return new WaitForSeconds(SaveManager.bulletPlayerRateMoveTimer / 10f);
 				Move(directionOffset);
@@ -42,8 +42,8 @@ public class BulletShootingPlayer : MonoBehaviour
 		}
 		else
 		{
-			Singleton<ShootingPlayersManager>.Instance.listBulletClone.Remove(base.gameObject);
-			Object.Destroy(base.gameObject);
+			Singleton<ShootingPlayersManager>.Instance.listBulletClone.Remove(gameObject);
+			Destroy(gameObject);
 		}
 	}
 }

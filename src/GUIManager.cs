@@ -739,7 +739,7 @@ public class GUIManager: Singleton<GUIManager> {
 	IEnumerator ShowGridEndProcess() {
 		// Spawned 20 units below the origin, so twenty one-unit steps bring it to y = 0 before it
 		// slides back down.
-		gridEnd = UnityEngine.Object.Instantiate(gridEndPrefab, new Vector3(0, -20, 0), Quaternion.identity);
+		gridEnd = Instantiate(gridEndPrefab, new Vector3(0, -20, 0), Quaternion.identity);
 		// The end grid rises 20 units and then drops 20, with each step waiting timeShowingGridEnd
 		// / 40. With 0.5 that is 0.0125 s per step, so the whole sweep takes 0.5 s before the
 		// object is destroyed.
@@ -854,7 +854,7 @@ public class GUIManager: Singleton<GUIManager> {
 	public void ShowGridWin() {
 		// The win grid is left alone after spawning and is destroyed after timeShowingGridWin
 		// seconds (3.5 by default).
-		GameObject gridWin = UnityEngine.Object.Instantiate(gridWinPrefab, new Vector2(0, 0), Quaternion.identity);
+		GameObject gridWin = Instantiate(gridWinPrefab, new Vector2(0, 0), Quaternion.identity);
 		Destroy(gridWin, timeShowingGridWin);
 	}
 

@@ -82,7 +82,7 @@ public class RacingManager : Singleton<RacingManager>
 		{
 			Singleton<GUIManager>.Instance.UpdateStatusGame("g o a l", crossedEnemies + "/" + goal);
 		}
-		Singleton<GUIManager>.Instance.ChangeStatePlayerHealth(state: true);
+		Singleton<GUIManager>.Instance.ChangeStatePlayerHealth(true);
 		Singleton<GUIManager>.Instance.UpdatePlayerHealth(racerPlayerHealth);
 		seperatorsMoveTimer = SaveManager.seperatorsMoveTimer;
 		racerEnemyMoveTimer = SaveManager.racerEnemyMoveTimer;
@@ -96,7 +96,7 @@ public class RacingManager : Singleton<RacingManager>
 
 	private void SpawnRacerPlayer()
 	{
-		racerPlayer = Object.Instantiate(racerPlayerPrefab, new Vector3(3f, 2f, 0f), Quaternion.identity);
+		racerPlayer = Instantiate(racerPlayerPrefab, new Vector3(3f, 2f, 0f), Quaternion.identity);
 	}
 
 	private void SpawnSeparators()
@@ -106,13 +106,13 @@ public class RacingManager : Singleton<RacingManager>
 		// stays even.
 		for (int i = 0; i < 6; i++)
 		{
-			listSparatorsLeft.Add(Object.Instantiate(separatorPrefab, new Vector3(0f, posY), Quaternion.identity));
+			listSparatorsLeft.Add(Instantiate(separatorPrefab, new Vector3(0f, posY), Quaternion.identity));
 			posY += 4;
 		}
 		posY = 0;
 		for (int j = 0; j < 6; j++)
 		{
-			listSparatorsRight.Add(Object.Instantiate(separatorPrefab, new Vector3(9f, posY), Quaternion.identity));
+			listSparatorsRight.Add(Instantiate(separatorPrefab, new Vector3(9f, posY), Quaternion.identity));
 			posY += 4;
 		}
 		StartCoroutine(MoveSeperators());
@@ -150,7 +150,7 @@ public class RacingManager : Singleton<RacingManager>
 		{
 			// Enemy 0 stays at its spawn height and anchors the chain; the rest are placed
 			// relative to the car before them.
-			racerEnemies.Add(Object.Instantiate(racerEnemyPrefab, new Vector3(3f, 22f), Quaternion.identity));
+			racerEnemies.Add(Instantiate(racerEnemyPrefab, new Vector3(3f, 22f), Quaternion.identity));
 		}
 		for (int j = 1; j < racerEnemies.Count; j++)
 		{
@@ -344,7 +344,7 @@ public class RacingManager : Singleton<RacingManager>
 	{
 		Singleton<AudioManager>.Instance.PlayExpolosionPLayer();
 		ShowDestroyRacerEffect(racerPlayer.transform.position);
-		Object.Destroy(racerPlayer);
+		Destroy(racerPlayer);
 		// Waits out the 1.2 s explosion effect before removing a life.
 		yield return new WaitForSeconds(1.2f);
 		racerPlayerHealth--;
@@ -367,8 +367,8 @@ public class RacingManager : Singleton<RacingManager>
 
 	private void ShowDestroyRacerEffect(Vector2 pos)
 	{
-		GameObject effect = Object.Instantiate(destroyRacerEffectPrefab, pos, Quaternion.identity);
-		Object.Destroy(effect, 1.2f);
+		GameObject effect = Instantiate(destroyRacerEffectPrefab, pos, Quaternion.identity);
+		Destroy(effect, 1.2f);
 	}
 
 	public void FinishGame()
@@ -380,7 +380,7 @@ public class RacingManager : Singleton<RacingManager>
 		crossedEnemies = 0;
 		Singleton<GUIManager>.Instance.UpdateStatusGame(string.Empty, string.Empty);
 		racerPlayerHealth = 4;
-		Singleton<GUIManager>.Instance.ChangeStatePlayerHealth(state: false);
+		Singleton<GUIManager>.Instance.ChangeStatePlayerHealth(false);
 		isPlaying = false;
 		ResetAllObj();
 		Singleton<GameManager>.Instance.FinishGame();
@@ -397,13 +397,13 @@ public class RacingManager : Singleton<RacingManager>
 		}
 		if (racerPlayer != null)
 		{
-			Object.Destroy(racerPlayer);
+			Destroy(racerPlayer);
 		}
 		for (int k = 0; k < racerEnemies.Count; k++)
 		{
 			if (racerEnemies[k] != null)
 			{
-				Object.Destroy(racerEnemies[k]);
+				Destroy(racerEnemies[k]);
 			}
 		}
 		racerEnemies.Clear();
@@ -411,7 +411,7 @@ public class RacingManager : Singleton<RacingManager>
 		{
 			if (separatorLeft != null)
 			{
-				Object.Destroy(separatorLeft);
+				Destroy(separatorLeft);
 			}
 		}
 		listSparatorsLeft.Clear();
@@ -419,7 +419,7 @@ public class RacingManager : Singleton<RacingManager>
 		{
 			if (separatorRight != null)
 			{
-				Object.Destroy(separatorRight);
+				Destroy(separatorRight);
 			}
 		}
 		listSparatorsRight.Clear();

@@ -24,13 +24,13 @@ public class ServicesManager : Singleton<ServicesManager>
 		{
 			if (success)
 			{
-				SignOutBtn.SetActive(value: true);
-				SignInBtn.SetActive(value: false);
+				SignOutBtn.SetActive(true);
+				SignInBtn.SetActive(false);
 			}
 			else
 			{
-				SignInBtn.SetActive(value: true);
-				SignOutBtn.SetActive(value: false);
+				SignInBtn.SetActive(true);
+				SignOutBtn.SetActive(false);
 			}
 		});
 	}
@@ -52,11 +52,11 @@ public class ServicesManager : Singleton<ServicesManager>
 			{
 				if (success)
 				{
-					UnityEngine.Debug.Log("post hi score sucess");
+					Debug.Log("post hi score sucess");
 				}
 				else
 				{
-					UnityEngine.Debug.Log("fail post hi score");
+					Debug.Log("fail post hi score");
 				}
 			});
 		}
@@ -79,15 +79,15 @@ public class ServicesManager : Singleton<ServicesManager>
 				if (Social.localUser.authenticated)
 				{
 					Social.ShowLeaderboardUI();
-					SignOutBtn.SetActive(value: true);
-					SignInBtn.SetActive(value: false);
+					SignOutBtn.SetActive(true);
+					SignInBtn.SetActive(false);
 				}
 			}
 			else
 			{
-				UnityEngine.Debug.Log("Login failed for some reason");
-				SignInBtn.SetActive(value: true);
-				SignOutBtn.SetActive(value: false);
+				Debug.Log("Login failed for some reason");
+				SignInBtn.SetActive(true);
+				SignOutBtn.SetActive(false);
 			}
 		});
 	}
@@ -99,15 +99,15 @@ public class ServicesManager : Singleton<ServicesManager>
 		{
 			if (success)
 			{
-				UnityEngine.Debug.Log("You've successfully logged in");
-				SignOutBtn.SetActive(value: true);
-				SignInBtn.SetActive(value: false);
+				Debug.Log("You've successfully logged in");
+				SignOutBtn.SetActive(true);
+				SignInBtn.SetActive(false);
 			}
 			else
 			{
-				UnityEngine.Debug.Log("Login failed for some reason");
-				SignInBtn.SetActive(value: true);
-				SignOutBtn.SetActive(value: false);
+				Debug.Log("Login failed for some reason");
+				SignInBtn.SetActive(true);
+				SignOutBtn.SetActive(false);
 			}
 		});
 	}
@@ -118,7 +118,7 @@ public class ServicesManager : Singleton<ServicesManager>
 	public void SignOutGooglePlayServices()
 	{
 		PlayGamesPlatform.Instance.SignOut();
-		SignInBtn.SetActive(value: true);
-		SignOutBtn.SetActive(value: false);
+		SignInBtn.SetActive(true);
+		SignOutBtn.SetActive(false);
 	}
 }

@@ -81,11 +81,11 @@ public class ShootingPlayer : MonoBehaviour
 			moveImmediateHorizontal = false;
 		}
 		horizontalButtonDownTimer = 0f;
-		base.transform.position += new Vector3(1f, 0f);
+		transform.position += new Vector3(1f, 0f);
 		if (!CheckIsValidPosition())
 		{
 			// A move past column 0-9 is undone at once.
-			base.transform.position += new Vector3(-1f, 0f);
+			transform.position += new Vector3(-1f, 0f);
 		}
 	}
 
@@ -104,10 +104,10 @@ public class ShootingPlayer : MonoBehaviour
 			moveImmediateHorizontal = false;
 		}
 		horizontalButtonDownTimer = 0f;
-		base.transform.position += new Vector3(-1f, 0f);
+		transform.position += new Vector3(-1f, 0f);
 		if (!CheckIsValidPosition())
 		{
-			base.transform.position += new Vector3(1f, 0f);
+			transform.position += new Vector3(1f, 0f);
 		}
 	}
 
@@ -131,7 +131,7 @@ public class ShootingPlayer : MonoBehaviour
 		if (!(timerBetween2Bullet < SaveManager.waitFireTimer / 2f))
 		{
 			// The bullet spawns one row above the player and moves upward.
-			GameObject bullet = Object.Instantiate(bulletPrefab, base.transform.position + new Vector3(0f, 1f), Quaternion.identity);
+			GameObject bullet = Instantiate(bulletPrefab, transform.position + new Vector3(0f, 1f), Quaternion.identity);
 			Singleton<ShootingPlayersManager>.Instance.listBulletClone.Add(bullet);
 			bullet.GetComponent<BulletShootingPlayer>().Move(new Vector3(0f, 1f));
 			Singleton<AudioManager>.Instance.PlayExpolosionEnemy();
@@ -141,7 +141,7 @@ public class ShootingPlayer : MonoBehaviour
 
 	private bool CheckIsValidPosition()
 	{
-		if ((int)base.transform.position.x < 0 || (int)base.transform.position.x >= 10)
+		if ((int)transform.position.x < 0 || (int)transform.position.x >= 10)
 		{
 			return false;
 		}
