@@ -477,8 +477,7 @@ public class BrickBreakerManager : Singleton<BrickBreakerManager>
 
         Singleton<AudioManager>.Instance.PlayExpolosionPLayer();
 
-        Vector2 pos = ball.transform.position;
-        ShowDestroyBallEffect(pos);
+        ShowDestroyBallEffect(ball.transform.position);
 
         // Matches the effect lifetime; the racket stays disabled for this pause so it can't move
         // or catch.

@@ -301,8 +301,6 @@ public class ShootingPlayersManager : Singleton<ShootingPlayersManager>
 
     private void ResetGameData()
     {
-        #region Shooting Players
-
         // Destroying the blocks does not clear grid; its cells become destroyed references, which
         // Unity's == null overload reports as null.
         for (int y = 0; y < gridHeight; y++)
@@ -341,8 +339,6 @@ public class ShootingPlayersManager : Singleton<ShootingPlayersManager>
         // generated.
         levelMultiScore = 1;
         levelMultiMino = 0;
-
-        #endregion
     }
 
     private bool GridAvaibleToMoveDown()
@@ -430,11 +426,7 @@ public class ShootingPlayersManager : Singleton<ShootingPlayersManager>
 
         Singleton<GUIManager>.Instance.ChangeStatePlayerHealth(false);
 
-        #region Shooting Players
-
         ResetGameData();
-
-        #endregion
 
         Singleton<GameManager>.Instance.FinishGame();
     }
