@@ -1,5 +1,5 @@
 /// <summary>
-/// Movement states for a different game mode. They are not used by the falling-block code.
+/// Movement states of the frog: a press sets one, and FrogManager makes that move in Update.
 /// </summary>
 public enum FrogMoveStatus
 {
